@@ -27,7 +27,7 @@ public class BookManager : MonoBehaviour {
 	public GameObject bookCompletedPanel;
 	public GameObject bookCompletedPanelPrefab;
 
-	private NewLevelManager levelManager;
+	private LevelManager levelManager;
 
 	public GameObject pageScroller;
 	public GameObject pageHolder;
@@ -46,7 +46,7 @@ public class BookManager : MonoBehaviour {
 	
 	IEnumerator Start ()
 	{	
-		levelManager = levelManagerGameObject.GetComponent<NewLevelManager>();
+		levelManager = levelManagerGameObject.GetComponent<LevelManager>();
 
 		// Initialize AssetBundleManifest which loads the AssetBundleManifest object.
 		yield return StartCoroutine(Initialize());

@@ -26,7 +26,7 @@ public class CachingLoad : MonoBehaviour {
 	public AssetBundleRequest request;
 	public AssetBundle downloadedBundle;
 	public WWW download;
-	string downloadPath;
+	public string downloadPath = "http://assets.example/kidsvsphonics/AssetBundles/Android/fullbundle";
 
 	void Start() {
 
@@ -45,7 +45,7 @@ public class CachingLoad : MonoBehaviour {
 		}
 
 		// Download 
-		download = WWW.LoadFromCacheOrDownload("http://assets.example/kidsvsphonics/AssetBundles/Android/fullbundle", version);
+		download = WWW.LoadFromCacheOrDownload(downloadPath, version);
 		print ("Download path set to " + download.url);
 
 		// Wait for download to complete

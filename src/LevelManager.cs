@@ -268,6 +268,22 @@ public class LevelManager : MonoBehaviour {
 		UpdateLessons();
 	}
 
+	/// <summary>
+	/// Marks the chosen course completed once the quiz of each of its lessons is.
+	/// </summary>
+	public void CheckQuizCompletion ()
+	{
+		int lessons = GameObject.Find("BookManager").GetComponent<BookManager>().books[chosenCourse].pagesInLevel.Length;
+		for (int level = 1; level <= lessons; level++)
+		{
+			if (PlayerPrefs.GetInt("completedQuiz" + chosenCourse + "-" + level) != 1)
+			{
+				return;
+			}
+		}
+		PlayerPrefs.SetInt("completedCourse" + chosenCourse, 1);
+	}
+
 	public void OpenLessonMenu ()
 	{
 		// Switches menus, then queues the spawned buttons for destruction, which takes effect at
