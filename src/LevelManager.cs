@@ -88,9 +88,7 @@ public class LevelManager : MonoBehaviour {
 		if (chosenLevel != 0)
 		{
 
-			// The button list is picked by chosenLevel, not chosenCourse: level 3 lists
-			// lettersInCourse3 whatever course is set.
-			switch (chosenLevel)
+			switch (chosenCourse)
 			{
 				case 1:
 				// The logged count includes entry 0, one more than the buttons made.
@@ -152,9 +150,7 @@ public class LevelManager : MonoBehaviour {
 
 				case 5:
 				Debug.Log ("spawning book 5, which has " + lettersInCourse5.Length + " lessons");
-				// Unlike the other cases, entry 0 also gets a button here and fills
-				// _lessonsOpened[0].
-				for(int i = 0 ;  i < lettersInCourse5.Length ; i++)
+				for(int i = 1 ;  i < lettersInCourse5.Length ; i++)
 				{
 					GameObject tempLessonButton = (GameObject)Instantiate(lessonButton, lessonContentHolder.transform.position, lessonContentHolder.transform.rotation);
 					tempLessonButton.transform.name = lettersInCourse5[i];
@@ -294,7 +290,7 @@ public class LevelManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Destroys every recorded button; slot 0 holds one only after case 5.
+	/// Destroys every recorded button.
 	/// </summary>
 	public void DeleteOpenLessons()
 	{

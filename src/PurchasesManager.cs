@@ -30,7 +30,7 @@ public class PurchasesManager : MonoBehaviour {
     }
 
     public void PurchaseCourse(int course) {
-
+        PlayerPrefs.SetInt("courseInterested", course);
     }
 
     public void UnlockAll() {

@@ -16,7 +16,7 @@ namespace CompleteProject
         // counterparts for use with and outside of Unity Purchasing. Define store-specific identifiers 
         // also on each platform's publisher dashboard (iTunes Connect, Google Play Developer Console, etc.)
         public static int totalAmountOfCourses = 12;
-        public static string[] productUnlockLevel = new string[totalAmountOfCourses];
+        public static string[] productUnlockLevel = new string[totalAmountOfCourses + 1];
 
         public static string productMonthlySub;
         public static string productUnlockAll;
@@ -26,7 +26,7 @@ namespace CompleteProject
 
         void Start() {
             // puts all level products id's in an array
-            for (int i = 1; i < totalAmountOfCourses; i++)
+            for (int i = 1; i <= totalAmountOfCourses; i++)
             {
                 productUnlockLevel[i] = "kidsvsphonics.unlocklevel" + i;
             }
@@ -62,7 +62,7 @@ namespace CompleteProject
             );
 
             // level products
-            for (int i = 1; i < totalAmountOfCourses; i++)
+            for (int i = 1; i <= totalAmountOfCourses; i++)
             {
                 builder.AddProduct(productUnlockLevel[i], ProductType.NonConsumable, new IDs
                 {
@@ -121,7 +121,7 @@ namespace CompleteProject
 
         public void BuySubscription()
         {
-            if(PlayerPrefs.GetInt("purchasedSubscription") != 1 || PlayerPrefs.GetInt("purchasedAllLevels") != 1)
+            if(PlayerPrefs.GetInt("purchasedSubscription") != 1 && PlayerPrefs.GetInt("purchasedAllLevels") != 1)
             {
                 BuyProductID(productMonthlySub);
             }
@@ -219,7 +219,7 @@ namespace CompleteProject
         public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
         {
             // level products
-            for (int i = 1; i < totalAmountOfCourses; i++)
+            for (int i = 1; i <= totalAmountOfCourses; i++)
             {
                 if (String.Equals(args.purchasedProduct.definition.id, productUnlockLevel[i], StringComparison.Ordinal))
                 {
@@ -237,10 +237,10 @@ namespace CompleteProject
                 OutputLog(String.Format("Purchase of all levels succeeded"));
 
                 // unlock all
-                for (int i = 1; i < totalAmountOfCourses; i++)
+                for (int i = 1; i <= totalAmountOfCourses; i++)
                 {
                     PlayerPrefs.SetInt("purchasedCourse" + i, 1);
-                    PlayerPrefs.SetInt("purchasedSubscription", 1);
+                    PlayerPrefs.SetInt("purchasedAllLevels", 1);
                     print("Purchased course " + i);
 
                 }
@@ -251,10 +251,10 @@ namespace CompleteProject
                 OutputLog(String.Format("Subscribed and unlocked all levels"));
 
                 // unlock all
-                for (int i = 1; i < totalAmountOfCourses; i++)
+                for (int i = 1; i <= totalAmountOfCourses; i++)
                 {
                     PlayerPrefs.SetInt("purchasedCourse" + i, 1);
-                    PlayerPrefs.SetInt("purchasedAllLevels", 1);
+                    PlayerPrefs.SetInt("purchasedSubscription", 1);
                     print("Purchased course " + i);
                 }
             }
