@@ -120,6 +120,7 @@ public static class Scenes
 		gameManager.aboutVersionText = Add<Text>(settings, "AboutVersionText");
 		gameManager.loadingVersionText = bundleManager.versionText;
 		gameManager.audioSource = gameManager.gameObject.AddComponent<AudioSource>();
+		gameManager.audioSource.volume = 0.25f;
 
 		var loader = Add<LoadAssets>(null, "TestLoader");
 		loader.bundleURL = assetServer + "AssetBundles/Android/";
