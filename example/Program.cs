@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -56,10 +55,7 @@ public static class Program
 
 	static object Argument(Type type, string text) =>
 		type == typeof(int) ? int.Parse(text) :
-		type == typeof(GameObject) ? Everything().First(g => g.name == text) : text;
-
-	static IEnumerable<GameObject> Everything() => PlayerLoop.Roots.SelectMany(Tree);
-	static IEnumerable<GameObject> Tree(Transform t) => new[] { t.gameObject }.Concat(t.Cast<Transform>().SelectMany(Tree));
+		type == typeof(GameObject) ? PlayerLoop.All().First(g => g.name == text) : text;
 
 	/// <summary>
 	/// Every active object that shows something, indented under its parents, with what it shows.

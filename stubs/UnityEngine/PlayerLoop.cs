@@ -24,7 +24,8 @@ namespace UnityEngine
 
 		public static IEnumerable<Transform> Roots => roots.ToList();
 
-		internal static IEnumerable<GameObject> All() => roots.ToList().SelectMany(Tree);
+		// Every object of the scene, active or not.
+		public static IEnumerable<GameObject> All() => roots.ToList().SelectMany(Tree);
 		static IEnumerable<GameObject> Tree(Transform t) => new[] { t.gameObject }.Concat(t.children.ToList().SelectMany(Tree));
 
 		internal static void LoadScene(int index) => sceneToLoad = index;
