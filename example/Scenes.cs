@@ -41,7 +41,7 @@ public static class Scenes
 	static void MainScene()
 	{
 		var canvas = new GameObject("Canvas");
-		var menus = new GameObject("MenuManager").AddComponent<MenuManager>();
+		var menus = Add<MenuManager>(null, "MenuManager");
 
 		var bundleManager = Add<CachingLoad>(null, "BundleManager");
 		var loading = Add<Image>(canvas, "LoadingPanel");
@@ -73,8 +73,8 @@ public static class Scenes
 
 		var prefabs = new GameObject("Prefabs");
 		prefabs.SetActive(false);
-		Add<Text>(Add<Button>(prefabs, "LessonButton").gameObject, "Label");
-		levelManager.lessonButton = prefabs.transform.FindChild("LessonButton").gameObject;
+		levelManager.lessonButton = Add<Button>(prefabs, "LessonButton").gameObject;
+		Add<Text>(levelManager.lessonButton, "Label");
 
 		var bookManager = Add<BookManager>(null, "BookManager");
 		var quizManager = bookManager.gameObject.AddComponent<QuizManager>();
