@@ -54,7 +54,7 @@ public class LoadAssets : MonoBehaviour {
 		image.sprite = request.GetAsset<Sprite> ();
 		// Calculate and display the elapsed time.
 		var elapsedTime = Time.realtimeSinceStartup - startTime;
-		Debug.Log(assetName + (image.name == null ? " was not" : " was") + " loaded successfully in " + elapsedTime + " seconds");
+		Debug.Log(assetName + (image.sprite == null ? " was not" : " was") + " loaded successfully in " + elapsedTime + " seconds");
 	}
 	public IEnumerator LoadImageAsync(string testBundleName, string testSpriteName, Image testImage) {
 		var startTime = Time.realtimeSinceStartup;
@@ -68,6 +68,6 @@ public class LoadAssets : MonoBehaviour {
 		testImage.sprite = request.GetAsset<Sprite> ();
 		// Calculate and display the elapsed time.
 		var elapsedTime = Time.realtimeSinceStartup - startTime;
-		Debug.Log("Test " + testSpriteName + (testImage.name == null ? " was not" : " was") + " loaded successfully in " + elapsedTime + " seconds");
+		Debug.Log("Test " + testSpriteName + (testImage.sprite == null ? " was not" : " was") + " loaded successfully in " + elapsedTime + " seconds");
 	}
 }

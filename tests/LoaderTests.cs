@@ -26,6 +26,7 @@ public class LoaderTests
 		Game.Find<TestLoad>("TestLoader").TryToApply();
 		PlayerLoop.RunUntilIdle();
 		Assert.Null(loader.image.sprite);
+		Assert.Contains("kvpa_L1-9-p9 was not loaded successfully", Game.log.ToString());
 		loader.assetBundleName = "imagesl99";
 		Game.Find<TestLoad>("TestLoader").TryToApply();
 		PlayerLoop.RunUntilIdle();
