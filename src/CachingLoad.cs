@@ -9,7 +9,7 @@ public class CachingLoad : MonoBehaviour {
 	public int version;
 
 	private float progress; //how far the assetbundle has loaded
-	private float progress2;
+	private float downloadPercentage;
 
 	public GameObject playerMenu;
 	public GameObject loadingPanel;
@@ -52,8 +52,8 @@ public class CachingLoad : MonoBehaviour {
 
 
 		while (!download.isDone) {
-			progress2 = download.progress*100;
-			downloadPercentageText.text = progress2.ToString("F1") + " %";
+			downloadPercentage = download.progress*100;
+			downloadPercentageText.text = downloadPercentage.ToString("F1") + " %";
 			// update progress every 100 ms
 			yield return new WaitForSeconds (0.1f);
 			downloadingLessonsText.text = "Downloading Lessons";
