@@ -48,7 +48,7 @@ public class GameManager : MonoBehaviour
 		// Any stored value other than 720 is shown as 480p and toggles to 720.
 		if (videoQuality == 720)
 		{
-			videoQualityText.text = ""+720+"p";
+			videoQualityText.text = "720p";
 		}
 		else
 		{
@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour
 		{
 			PlayerPrefs.SetInt("videoQuality",720);
 			videoQuality = 720;
-			videoQualityText.text = ""+720+"p";
+			videoQualityText.text = "720p";
 		}
 		Debug.Log ("Changed video quality to " + videoQuality);
 	}
